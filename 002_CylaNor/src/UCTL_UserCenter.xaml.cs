@@ -146,6 +146,7 @@ namespace CylaNor
                 OVC_Notice = Module_Main.GET_BoardList("1", "");
                 Dispatcher.Invoke(() =>
                 {
+                    lbx_NoticeList.ItemsSource = OVC_Notice;
                     gd_Load.Visibility = Visibility.Hidden;
                     this.bd_Line.Visibility = this.gd_Notice.Visibility = Visibility.Visible;
                 });
