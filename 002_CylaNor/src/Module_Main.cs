@@ -392,8 +392,7 @@ namespace CylaNor
         }
 
         /// <summary>
-        /// Downloads the newest installer into install\ and starts it; the program then ends so
-        /// the installer can replace it.
+        /// Downloads the newest installer into install\ and starts it.
         /// </summary>
         public static void Update(bool showMessage)
         {
@@ -407,7 +406,6 @@ namespace CylaNor
                 using (WebClient wc = new WebClient())
                     wc.DownloadFile(METHOD + HOST + file, path);
                 Process.Start(path);
-                Application.Current.Dispatcher.Invoke(() => Application.Current.Shutdown());
             }
             catch (Exception ex)
             {

@@ -1292,7 +1292,7 @@ namespace CylaNor
                 Module_Main.EnvironmentInfo.IsUsingIKEV = true;
 
                 // Unchecking the others fires their Unchecked handlers. Those find this box still
-                // checked, so they change nothing.
+                // checked, so they only clear their own IsUsing flag.
                 chk_Stealth.IsChecked = chk_SSR.IsChecked = chk_WG.IsChecked = false;
             }
             else
@@ -1394,6 +1394,7 @@ namespace CylaNor
             // least one protocol is always selected.
             if (chk_IKEV2.IsChecked == false && chk_Stealth.IsChecked == false && chk_SSR.IsChecked == false && chk_WG.IsChecked == false)
                 chk_IKEV2.IsChecked = true;
+            Module_Main.EnvironmentInfo.IsUsingIKEV = chk_IKEV2.IsChecked == true;
 
         }
 
@@ -1401,18 +1402,21 @@ namespace CylaNor
         {
             if (chk_IKEV2.IsChecked == false && chk_Stealth.IsChecked == false && chk_SSR.IsChecked == false && chk_WG.IsChecked == false)
                 chk_Stealth.IsChecked = true;
+            Module_Main.EnvironmentInfo.IsUsingSTEALTH = chk_Stealth.IsChecked == true;
         }
 
         private void Chk_SSR_Unchecked(object sender, RoutedEventArgs e)
         {
             if (chk_IKEV2.IsChecked == false && chk_Stealth.IsChecked == false && chk_SSR.IsChecked == false && chk_WG.IsChecked == false)
                 chk_SSR.IsChecked = true;
+            Module_Main.EnvironmentInfo.IsUsingSSR = chk_SSR.IsChecked == true;
         }
 
         private void Chk_WG_Unchecked(object sender, RoutedEventArgs e)
         {
             if (chk_IKEV2.IsChecked == false && chk_Stealth.IsChecked == false && chk_SSR.IsChecked == false && chk_WG.IsChecked == false)
                 chk_WG.IsChecked = true;
+            Module_Main.EnvironmentInfo.IsUsingWG = chk_WG.IsChecked == true;
         }
 
         private void Bt_MyLocation_Click(object sender, RoutedEventArgs e)
