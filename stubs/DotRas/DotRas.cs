@@ -10,33 +10,27 @@ using System.Net;
 
 namespace DotRas
 {
-    public enum RasPhoneBookType { User, AllUsers }
+    public enum RasPhoneBookType { User }
 
-    public enum RasVpnStrategy { Default, PptpOnly, PptpFirst, L2tpOnly, L2tpFirst, SstpOnly, SstpFirst, IkeV2Only, IkeV2First }
+    public enum RasVpnStrategy { IkeV2Only }
 
     public enum RasDeviceType { Vpn }
 
     public class RasDevice
     {
-        public string Name { get; private set; }
-        public RasDeviceType DeviceType { get; private set; }
-
         public static RasDevice GetDeviceByName(string name, RasDeviceType deviceType)
         {
-            return new RasDevice { Name = "WAN Miniport " + name, DeviceType = deviceType };
+            return new RasDevice();
         }
     }
 
     public class RasEntry
     {
         public string Name { get; private set; }
-        public string PhoneNumber { get; private set; }
-        public RasVpnStrategy VpnStrategy { get; private set; }
-        public RasDevice Device { get; private set; }
 
         public static RasEntry CreateVpnEntry(string name, string serverAddress, RasVpnStrategy strategy, RasDevice device)
         {
-            return new RasEntry { Name = name, PhoneNumber = serverAddress, VpnStrategy = strategy, Device = device };
+            return new RasEntry { Name = name };
         }
     }
 
@@ -87,7 +81,7 @@ namespace DotRas
         public string PhoneBookPath { get; set; }
         public NetworkCredential Credentials { get; set; }
 
-        public RasHandle Dial()
+        public void Dial()
         {
             if (RasPhoneBook.Find(PhoneBookPath, EntryName) == null)
                 throw new InvalidOperationException("The entry " + EntryName + " is not in the phonebook.");
@@ -96,13 +90,10 @@ namespace DotRas
             RasConnection connection = new RasConnection { EntryName = EntryName };
             lock (RasConnection.Active)
                 RasConnection.Active.Add(connection);
-            return new RasHandle();
         }
 
         public void Dispose() { }
     }
-
-    public class RasHandle { }
 
     public class RasConnection
     {

@@ -66,6 +66,17 @@ namespace CylaNor.Tests
         }
 
         [Fact]
+        public void UnreachableApi_GivesTheFailureValuesTheViewsCheck()
+        {
+            server.Stop();
+            Assert.False(Module_Main.GET_Login("cylanor01", "pass1234"));
+            Assert.Null(Module_Main.GET_ServerList("", "", true));
+            Assert.Empty(Module_Main.GET_BoardList("1", ""));
+            Assert.Equal("", Module_Main.INPUT_Question("4", "제목", "내용"));
+            Assert.False(Module_Main.GET_LogoutStatus());
+        }
+
+        [Fact]
         public void SecondLogin_EndsTheFirst()
         {
             Module_Main.GET_Login("cylanor01", "pass1234");
