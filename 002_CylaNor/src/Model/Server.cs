@@ -78,10 +78,8 @@ namespace CylaNor.Model
         [OnDeserialized]
         private void OnDeserialized(StreamingContext context)
         {
-            double speedIndex = 100 - ((double.Parse(con_cnt) / double.Parse(s_connect_limit)) * 100);
-            string _SpeedIndex = speedIndex.ToString();
-            if (_SpeedIndex.Contains(".")) _SpeedIndex = _SpeedIndex.Split('.')[0];
-            SpeedIndex = _SpeedIndex;
+            string speedIndex = (100 - ((double.Parse(con_cnt) / double.Parse(s_connect_limit)) * 100)).ToString();
+            SpeedIndex = speedIndex.Contains(".") ? speedIndex.Split('.')[0] : speedIndex;
         }
 
         public event PropertyChangedEventHandler PropertyChanged;
