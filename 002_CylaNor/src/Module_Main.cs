@@ -392,7 +392,8 @@ namespace CylaNor
         }
 
         /// <summary>
-        /// Downloads the newest installer into install\ and starts it.
+        /// Downloads the newest installer into install\, starts it and ends the program, whose
+        /// files the installer replaces.
         /// </summary>
         public static void Update(bool showMessage)
         {
@@ -406,6 +407,7 @@ namespace CylaNor
                 using (WebClient wc = new WebClient())
                     wc.DownloadFile(METHOD + HOST + file, path);
                 Process.Start(path);
+                EXIT_Program();
             }
             catch (Exception ex)
             {
@@ -414,6 +416,15 @@ namespace CylaNor
                 else
                     SaveExceptionMessage(ex.ToString());
             }
+        }
+
+        /// <summary>
+        /// Ends the program on the UI thread. Kept apart from Update, so that Update needs no WPF
+        /// until the installer is started.
+        /// </summary>
+        private static void EXIT_Program()
+        {
+            Application.Current.Dispatcher.Invoke(() => Application.Current.Shutdown());
         }
 
         /// <summary>

@@ -23,12 +23,14 @@ namespace CylaNorServer
         private readonly Dictionary<string, string> lastTokens = new Dictionary<string, string>();    // m_idx → newest token
         private readonly Dictionary<string, string> mailCodes = new Dictionary<string, string>();     // email → code
         private readonly HashSet<string> confirmedMails = new HashSet<string>();
+        private readonly string folder;
         private readonly byte[] blankPng;
 
         public ApiServer(int port, string dataPath)
         {
             data = JObject.Parse(File.ReadAllText(dataPath));
-            blankPng = File.ReadAllBytes(Path.Combine(Path.GetDirectoryName(dataPath), "blank.png"));
+            folder = Path.GetDirectoryName(dataPath);
+            blankPng = File.ReadAllBytes(Path.Combine(folder, "blank.png"));
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
         }
 
@@ -65,6 +67,12 @@ namespace CylaNorServer
                 {
                     body = blankPng;
                     contentType = "image/png";
+                }
+                else if (path.StartsWith("/files/"))
+                {
+                    // An installer of the update list: a placeholder file kept beside data.json.
+                    body = File.ReadAllBytes(Path.Combine(folder, Path.GetFileName(path)));
+                    contentType = "application/octet-stream";
                 }
                 else
                 {

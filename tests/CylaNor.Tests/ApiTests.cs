@@ -229,10 +229,23 @@ namespace CylaNor.Tests
         }
 
         [Fact]
-        public void UpdateList_NewestFirst()
+        public void UpdateList_NewestFirst_IsNewerThanThisProgram()
         {
             var updates = Module_Main.GET_UpdateList();
-            Assert.Equal("ver. " + Module_Main.ProductVersion, updates[0].di_app_ver);
+            Assert.Equal("ver. 1.0.1", updates[0].di_app_ver);
+            Assert.Equal("ver. " + Module_Main.ProductVersion, updates[1].di_app_ver);
+        }
+
+        [Fact]
+        public void Update_FetchesTheNewestInstallerIntoInstall()
+        {
+            // Program.Main makes the install folder at start.
+            string path = Path.Combine(Module_Main.StartupPath, "install", "CylaNorSetup.msi");
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.Delete(path);
+
+            Module_Main.Update(false);
+            Assert.Equal(File.ReadAllBytes(Path.Combine(Module_Main.StartupPath, "CylaNorSetup.msi")), File.ReadAllBytes(path));
         }
     }
 }
