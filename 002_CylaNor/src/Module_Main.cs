@@ -575,6 +575,9 @@ namespace CylaNor
                 if (line.Contains("Initialization Sequence Completed"))
                 {
                     Input_Traffic();
+                    // OpenVPN keeps logging; its output is read and dropped so that its writes never block.
+                    StreamReader output = OpenVPNProcess.StandardOutput;
+                    new Thread(() => { while (output.ReadLine() != null) { } }) { IsBackground = true }.Start();
                     return true;
                 }
                 if (line.Contains("AUTH_FAILED") || line.Contains("Exiting due to fatal error"))
