@@ -46,14 +46,12 @@ namespace CylaNor
         }
 
         /// <summary>
-        /// Cancelling asks Windows to stop the logoff or shutdown, but helper processes have
-        /// already been killed by then.
+        /// Ends the helper processes and lets the logoff or shutdown go on.
         /// </summary>
         protected override void OnSessionEnding(SessionEndingCancelEventArgs args)
         {
             Module_Main.doKillProcess();
             base.OnSessionEnding(args);
-            args.Cancel = true;
         }
     }
 }

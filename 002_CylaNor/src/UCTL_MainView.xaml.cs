@@ -355,11 +355,10 @@ namespace CylaNor
                         // opened the alarm page.
                         Module_Main.EnvironmentInfo.ReadAlarmDate = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
 
-                        // This is 600000 one-second sleeps between passes, so the badge and expiry
-                        // check refresh rarely. An abort caught inside the loop is raised again
-                        // when its catch block ends, so it still reaches the outer handler and
-                        // ends the thread.
-                        int interv = 600000;
+                        // Ten minutes of one-second sleeps between passes. An abort caught inside
+                        // the loop is raised again when its catch block ends, so it still reaches
+                        // the outer handler and ends the thread.
+                        int interv = 600;
                         while (interv-- > 0)
                         {
                             try
@@ -380,10 +379,10 @@ namespace CylaNor
                     {
                         Module_Main.SaveExceptionMessage(ex.ToString());
 
-                        // After a failed pass the thread waits the same long interval as a normal
-                        // one. A single parse or network error therefore hides badge updates until
-                        // the next pass.
-                        int interv = 600000;
+                        // After a failed pass the thread waits the same interval as a normal one.
+                        // A single parse or network error therefore hides badge updates until the
+                        // next pass.
+                        int interv = 600;
                         while (interv-- > 0)
                         {
                             try
@@ -573,6 +572,10 @@ namespace CylaNor
                         }
                         return;
                     }
+                    catch (Exception ex)
+                    {
+                        Module_Main.SaveExceptionMessage(ex.ToString());
+                    }
 
                     // The screen state is re-evaluated every half second from Connect_Server,
                     // ConnectingStatus and the worker threads. Changes made elsewhere appear
@@ -701,9 +704,8 @@ namespace CylaNor
                                         // 1024 = 3, that is at least 1, so the MB branch runs.
                                         long trf = (PandaNet.GetIPv4Statistics().BytesSent + PandaNet.GetIPv4Statistics().BytesReceived) / 1024;
 
-                                        // Under 1024 KB the figure is shown in KB. From 1024 KB
-                                        // on, the MB branch catches every case, so the GB
-                                        // formatting below is never reached with these conditions.
+                                        // Under 1024 KB the figure is shown in KB, under 1024 MB in
+                                        // MB, and from there on in GB.
                                         if (Math.Truncate(double.Parse((trf / 1024).ToString())) < 1)
                                         {
                                             Dispatcher.Invoke(() =>
@@ -711,18 +713,18 @@ namespace CylaNor
                                                 tblk_ConnectStatus_Traffic.Text = "사용량 : " + trf.ToString() + " KB";
                                             });
                                         }
-                                        else if (Math.Truncate(double.Parse((trf / 1024).ToString())) > 0)
+                                        else if (Math.Truncate(double.Parse((trf / 1024).ToString())) < 1024)
                                         {
                                             // The MB text is cut, not rounded, to two decimals by
-                                            // keeping two characters after the point. For example,
-                                            // 3417 / 1024 = 3.3369… is shown as "3.33 MB". A whole
-                                            // number with no point is shown as is.
+                                            // keeping up to two characters after the point. For
+                                            // example, 3417 / 1024 = 3.3369… is shown as "3.33 MB". A
+                                            // whole number with no point is shown as is.
                                             var v = (double.Parse(trf.ToString()) / 1024);
                                             v = double.Parse(v.ToString());
 
                                             var MB = v.ToString();
                                             if (MB.Contains('.'))
-                                                MB = MB.Substring(0, MB.IndexOf('.') + 3);
+                                                MB = MB.Substring(0, Math.Min(MB.Length, MB.IndexOf('.') + 3));
 
                                             Dispatcher.Invoke(() =>
                                             {
@@ -742,7 +744,7 @@ namespace CylaNor
                                                 // cutting the string rather than rounding.
                                                 var GB = v.ToString();
                                                 if (GB.Contains('.'))
-                                                    GB = GB.Substring(0, GB.IndexOf('.') + 4);
+                                                    GB = GB.Substring(0, Math.Min(GB.Length, GB.IndexOf('.') + 4));
 
 
                                                 Dispatcher.Invoke(() =>
@@ -809,14 +811,14 @@ namespace CylaNor
                                             tblk_ConnectStatus_Traffic.Text = "사용량 : " + trf.ToString() + " KB";
                                         });
                                     }
-                                    else if (Math.Truncate(double.Parse((trf / 1024).ToString())) > 0)
+                                    else if (Math.Truncate(double.Parse((trf / 1024).ToString())) < 1024)
                                     {
                                         var v = (double.Parse(trf.ToString()) / 1024);
                                         v = double.Parse(v.ToString());
 
                                         var MB = v.ToString();
                                         if (MB.Contains('.'))
-                                            MB = MB.Substring(0, MB.IndexOf('.') + 3);
+                                            MB = MB.Substring(0, Math.Min(MB.Length, MB.IndexOf('.') + 3));
 
                                         Dispatcher.Invoke(() =>
                                         {
@@ -834,7 +836,7 @@ namespace CylaNor
 
                                             var GB = v.ToString();
                                             if (GB.Contains('.'))
-                                                GB = GB.Substring(0, GB.IndexOf('.') + 4);
+                                                GB = GB.Substring(0, Math.Min(GB.Length, GB.IndexOf('.') + 4));
 
 
 
@@ -891,14 +893,14 @@ namespace CylaNor
                                     tblk_ConnectStatus_Traffic.Text = "사용량 : " + trf.ToString() + " KB";
                                 });
                             }
-                            else if (Math.Truncate(double.Parse((trf / 1024).ToString())) > 0)
+                            else if (Math.Truncate(double.Parse((trf / 1024).ToString())) < 1024)
                             {
                                 var v = (double.Parse(trf.ToString()) / 1024);
                                 v = double.Parse(v.ToString());
 
                                 var MB = v.ToString();
                                 if (MB.Contains('.'))
-                                    MB = MB.Substring(0, MB.IndexOf('.') + 3);
+                                    MB = MB.Substring(0, Math.Min(MB.Length, MB.IndexOf('.') + 3));
 
                                 Dispatcher.Invoke(() =>
                                 {
@@ -916,7 +918,7 @@ namespace CylaNor
 
                                     var GB = v.ToString();
                                     if (GB.Contains('.'))
-                                        GB = GB.Substring(0, GB.IndexOf('.') + 4);
+                                        GB = GB.Substring(0, Math.Min(GB.Length, GB.IndexOf('.') + 4));
 
 
                                     Dispatcher.Invoke(() =>
@@ -946,14 +948,14 @@ namespace CylaNor
                                                 tblk_ConnectStatus_Traffic.Text = "사용량 : " + trf.ToString() + " KB";
                                             });
                                         }
-                                        else if (Math.Truncate(double.Parse((trf / 1024).ToString())) > 0)
+                                        else if (Math.Truncate(double.Parse((trf / 1024).ToString())) < 1024)
                                         {
                                             var v = (double.Parse(trf.ToString()) / 1024);
                                             v = double.Parse(v.ToString());
 
                                             var MB = v.ToString();
                                             if (MB.Contains('.'))
-                                                MB = MB.Substring(0, MB.IndexOf('.') + 3);
+                                                MB = MB.Substring(0, Math.Min(MB.Length, MB.IndexOf('.') + 3));
 
                                             Dispatcher.Invoke(() =>
                                             {
@@ -971,7 +973,7 @@ namespace CylaNor
 
                                                 var GB = v.ToString();
                                                 if (GB.Contains('.'))
-                                                    GB = GB.Substring(0, GB.IndexOf('.') + 4);
+                                                    GB = GB.Substring(0, Math.Min(GB.Length, GB.IndexOf('.') + 4));
 
 
                                                 Dispatcher.Invoke(() =>

@@ -133,8 +133,9 @@ namespace CylaNor
                     tblk_ExpireDay.Text = "D - 0";
                 });
             }
-            // Only the first entry of last_payment_info gives the plan name.
-            if (JOBJ["last_payment_info"] != null)
+            // Only the first entry of last_payment_info gives the plan name; with no payment the
+            // plan stays empty.
+            if (JOBJ["last_payment_info"] != null && JOBJ["last_payment_info"].HasValues)
                 this.Dispatcher.Invoke(delegate {
                     tblk_MyPlan.Text = JOBJ["last_payment_info"][0]["pc_name"].ToString();
                 });

@@ -143,8 +143,9 @@ namespace CylaNor
                 try
                 {
                     // With "전체" selected, the list shown depends on the search text. Otherwise the
-                    // search list shows recommended servers for the chosen country.
-                    if (cbb_Country.SelectedIndex == 0)
+                    // search list shows recommended servers for the chosen country. The combo box
+                    // is read through the Dispatcher, as this may run on the refresh thread.
+                    if (this.Dispatcher.Invoke(() => cbb_Country.SelectedIndex) == 0)
                     {
                         this.Dispatcher.Invoke(new Action(() =>
                         {
@@ -193,8 +194,9 @@ namespace CylaNor
                         }));
                     }                   
                 }
-                catch
+                catch (Exception ex)
                 {
+                    Module_Main.SaveExceptionMessage(ex.ToString());
                 }
             }
             catch(Exception ex)
@@ -309,11 +311,12 @@ namespace CylaNor
                 return;
             }
 
+            // The server is taken when the user double-clicks, so a later selection does not
+            // change the target.
+            Server server = SelectedServer;
             UCTL_MainView.Thr_Connect = new Thread(new ThreadStart(() =>
             {
-                // SelectedServer is read when the thread runs, not when the user clicks. A
-                // selection made in between changes the target.
-                Module_Main.ConnectVPN(SelectedServer.s_server_type, SelectedServer);
+                Module_Main.ConnectVPN(server.s_server_type, server);
             }));
             UCTL_MainView.Thr_Connect.IsBackground = true;
             UCTL_MainView.Thr_Connect.Start();
@@ -348,6 +351,12 @@ namespace CylaNor
         {
             try
             {
+                // With a country chosen, an empty search shows that country's list again.
+                if (cbb_Country.SelectedIndex != 0 && (tb_CountrySearch.Text.Equals(string.Empty) || tb_CountrySearch.Text.Equals("서버 이름 검색")))
+                {
+                    Cbb_Country_SelectionChanged(null, null);
+                    return;
+                }
                 string txtOrig = tb_CountrySearch.Text;
                 string txtUpper = txtOrig.ToUpper();
                 string txtLower = txtOrig.ToLower();
@@ -389,9 +398,10 @@ namespace CylaNor
                 Module_Main.ShowMessageBox(null, "잠시후 다시 시도해주세요.");
                 return;
             }
+            Server server = SelectedServer;
             UCTL_MainView.Thr_Connect = new Thread(new ThreadStart(() =>
             {
-                Module_Main.ConnectVPN(SelectedServer.s_server_type, SelectedServer);
+                Module_Main.ConnectVPN(server.s_server_type, server);
                 while(!Module_Main.VPNstatus())
                 {
                     System.Threading.Thread.Sleep(50);
@@ -449,9 +459,10 @@ namespace CylaNor
                 return;
             }
 
+            Server server = SelectedServer;
             UCTL_MainView.Thr_Connect = new Thread(new ThreadStart(() =>
             {
-                Module_Main.ConnectVPN(SelectedServer.s_server_type, SelectedServer);
+                Module_Main.ConnectVPN(server.s_server_type, server);
                 while (!Module_Main.VPNstatus())
                 {
                     System.Threading.Thread.Sleep(50);
@@ -478,9 +489,10 @@ namespace CylaNor
                 return;
             }
 
+            Server server = SelectedServer;
             UCTL_MainView.Thr_Connect = new Thread(new ThreadStart(() =>
             {
-                Module_Main.ConnectVPN(SelectedServer.s_server_type, SelectedServer);
+                Module_Main.ConnectVPN(server.s_server_type, server);
                 while (!Module_Main.VPNstatus())
                 {
                     System.Threading.Thread.Sleep(50);

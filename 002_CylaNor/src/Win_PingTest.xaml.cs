@@ -140,10 +140,11 @@ namespace CylaNor
                                     process.StandardInput.Write("chcp 437" + System.Environment.NewLine);
                                     if (Uri.CheckHostName(IP) != UriHostNameType.Unknown)
                                         process.StandardInput.Write(udpCmd + IP + System.Environment.NewLine);
-                                    Processes.Add(process);
+                                    lock (Processes) Processes.Add(process);
                                     process.StandardInput.Close();//Process에 입력 완료
-                                    Processes.Remove(process);
+                                    lock (Processes) Processes.Remove(process);
                                     string outStr = process.StandardOutput.ReadToEnd();//명령 프롬프트 결과값 읽기
+                                    process.Close();
                                     Debug.WriteLine(outStr);
 
                                     var find = LIST_SERVER.Where(x => x.s_server_ip == IP).ToArray();
@@ -177,7 +178,7 @@ namespace CylaNor
                                     {
                                         _server.DelaySpeed = " - ";
                                     }
-                                    list_s.Add(_server.PingSpeed);
+                                    lock (list_s) list_s.Add(_server.PingSpeed);
                                 }
 
 
@@ -269,7 +270,7 @@ namespace CylaNor
                 Thr_Ping.Abort();
             }
             this.tblk_Status.Text = "핑 테스트 중지";
-            foreach (Process item in Processes)
+            lock (Processes) foreach (Process item in Processes)
             {
                 try
                 {
@@ -302,7 +303,7 @@ namespace CylaNor
 
                 FileStream fs = new FileStream(Path.Combine(new string[] { Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory)
                                                                                 + @"\CylaNor "
-                                                                                + DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss").Replace(':',' ')
+                                                                                + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss").Replace(':',' ')
                                                                                 + " "
                                                                                 + ovc_server.Count
 
@@ -373,11 +374,12 @@ namespace CylaNor
             }
             else
             {
+                Model.Server server = this.SelectedServer;
                 UCTL_MainView.Thr_Connect = new Thread
                 (
                     delegate ()
                     {
-                        Module_Main.ConnectVPN(this.SelectedServer.s_server_type, this.SelectedServer, true, false, true, false);
+                        Module_Main.ConnectVPN(server.s_server_type, server, true, false, true, false);
                     }
                 );
                 UCTL_MainView.Thr_Connect.IsBackground = true;

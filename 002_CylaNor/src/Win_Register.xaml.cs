@@ -327,6 +327,14 @@ namespace CylaNor
             TextBox tb = sender as TextBox;
             if (tb.Text.Equals("인증을 받을 이메일 주소를 입력해주세요") || tb.Text.Equals(string.Empty)) tb.Text = "인증을 받을 이메일 주소를 입력해주세요";
         }
+
+        /// <summary>
+        /// A changed address voids an earlier confirmation, so only a verified address can be registered.
+        /// </summary>
+        private void Tb_REG2_EMAIL_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            bd_OK.Visibility = Visibility.Hidden;
+        }
         private void Tb_REG2_NUM_GotFocus(object sender, RoutedEventArgs e)
         {
             TextBox tb = sender as TextBox;
@@ -460,13 +468,8 @@ namespace CylaNor
             if (!StringChecker(name, "한글 2글자 이상 입력", tb_REG2_NAME)) return;
             if (!StringChecker(email, "인증을 받을 이메일 주소를 입력해주세요", tb_REG2_EMAIL)) return;
             if (!StringChecker(num, "휴대폰번호를 입력해주세요 ( - 없이)", tb_REG2_NUM)) return;
-            // The messenger ID is validated and then cleared in this branch. Nothing in this
-            // method checks it when Messenger1 is ticked.
-            if (chk_REG2_Messenger1.IsChecked == false)
-            {
-                if (!StringChecker(messengerid, "선택한 메신저의 아이디를 입력해주세요.", tb_REG2_MESSENGERID)) return;
-                messengerid = string.Empty;
-            }
+            // Whichever messenger is ticked, its ID is required and sent.
+            if (!StringChecker(messengerid, "선택한 메신저의 아이디를 입력해주세요.", tb_REG2_MESSENGERID)) return;
 
 
             // The window closes only when the server call reports success. On failure the entered
