@@ -120,7 +120,6 @@ namespace CylaNor
                 while (enumerator.MoveNext())
                 {
                     X509Certificate2 current = enumerator.Current;
-                    byte[] rawData = current.RawData;
                     store.Remove(current);
                 }
                 store.Close();

@@ -197,7 +197,7 @@ namespace CylaNor
                 Thr_GETServerList.IsBackground = true;
                 Thr_GETServerList.Start();
             }
-            catch (ThreadAbortException ex)
+            catch (ThreadAbortException)
             {
                 return;
             }
@@ -277,11 +277,11 @@ namespace CylaNor
                                     bd_AlarmBedge.Visibility = Visibility.Collapsed;
                                 });
                             }
-                            catch (ThreadAbortException ex)
+                            catch (ThreadAbortException)
                             {
                                 return;
                             }
-                            catch (TaskCanceledException ex)
+                            catch (TaskCanceledException)
                             {
 
                             }
@@ -297,11 +297,11 @@ namespace CylaNor
                                     bd_AlarmBedge.Visibility = Visibility.Visible;
                                 });
                             }
-                            catch (ThreadAbortException ex)
+                            catch (ThreadAbortException)
                             {
                                 return;
                             }
-                            catch (TaskCanceledException ex)
+                            catch (TaskCanceledException)
                             {
 
                             }
@@ -365,13 +365,13 @@ namespace CylaNor
                             {
                                 Thread.Sleep(1000);
                             }
-                            catch (ThreadAbortException ex)
+                            catch (ThreadAbortException)
                             {
                                 break;
                             }
                         }
                     }
-                    catch (ThreadAbortException ex)
+                    catch (ThreadAbortException)
                     {
                         return;
                     }
@@ -389,7 +389,7 @@ namespace CylaNor
                             {
                                 Thread.Sleep(1000);
                             }
-                            catch (ThreadAbortException ex2)
+                            catch (ThreadAbortException)
                             {
                                 break;
                             }
@@ -544,13 +544,13 @@ namespace CylaNor
                             });
                         }
                     }
-                    catch (TaskCanceledException ex)
+                    catch (TaskCanceledException)
                     {
                         // A canceled dispatcher call means the UI dispatcher is going away, so
                         // this thread ends instead of retrying.
                         return;
                     }
-                    catch (ThreadAbortException ex)
+                    catch (ThreadAbortException)
                     {
                         // On abort the icon is reset to the off image and the details are hidden
                         // before the thread exits, so the screen does not keep showing a connected
@@ -566,7 +566,7 @@ namespace CylaNor
                                         UriKind.RelativeOrAbsolute));
                             });
                         }
-                        catch (TaskCanceledException ex2)
+                        catch (TaskCanceledException)
                         {
                             return;
                         }
@@ -642,11 +642,11 @@ namespace CylaNor
                                 tblk_ConnectStatus_Time.Text = Minutes + " : " + Seconds;
                             });
                         }
-                        catch (ThreadAbortException ex)
+                        catch (ThreadAbortException)
                         {
                             return;
                         }
-                        catch (TaskCanceledException ex)
+                        catch (TaskCanceledException)
                         {
                             return;
                         }
@@ -755,7 +755,7 @@ namespace CylaNor
 
                                         }
                                     }
-                                    catch (ThreadAbortException ex)
+                                    catch (ThreadAbortException)
                                     {
                                         return;
                                     }
@@ -848,7 +848,7 @@ namespace CylaNor
 
                                     }
                                 }
-                                catch (ThreadAbortException ex)
+                                catch (ThreadAbortException)
                                 {
                                     return;
                                 }
@@ -984,7 +984,7 @@ namespace CylaNor
 
                                         }
                                     }
-                                    catch (ThreadAbortException ex)
+                                    catch (ThreadAbortException)
                                     {
                                         return;
                                     }
@@ -1009,7 +1009,7 @@ namespace CylaNor
 
 
                     }
-                    catch (ThreadAbortException ex)
+                    catch (ThreadAbortException)
                     {
                         return;
                     }
