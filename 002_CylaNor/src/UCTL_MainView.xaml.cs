@@ -331,7 +331,7 @@ namespace CylaNor
                                     // value of 0 or less (expired) hides it, and so does anything
                                     // over 3. The check runs only when the 3-day alarm setting is
                                     // on and the expiry is not the all-zero date string.
-                                    if (int.Parse(REDAY.ToString()) <= 3 && int.Parse(REDAY.ToString()) > 0)
+                                    if (REDAY <= 3 && REDAY > 0)
                                     {
                                         Dispatcher.Invoke(() =>
                                         {
@@ -706,21 +706,20 @@ namespace CylaNor
 
                                         // Under 1024 KB the figure is shown in KB, under 1024 MB in
                                         // MB, and from there on in GB.
-                                        if (Math.Truncate(double.Parse((trf / 1024).ToString())) < 1)
+                                        if (trf / 1024 < 1)
                                         {
                                             Dispatcher.Invoke(() =>
                                             {
                                                 tblk_ConnectStatus_Traffic.Text = "사용량 : " + trf.ToString() + " KB";
                                             });
                                         }
-                                        else if (Math.Truncate(double.Parse((trf / 1024).ToString())) < 1024)
+                                        else if (trf / 1024 < 1024)
                                         {
                                             // The MB text is cut, not rounded, to two decimals by
                                             // keeping up to two characters after the point. For
                                             // example, 3417 / 1024 = 3.3369… is shown as "3.33 MB". A
                                             // whole number with no point is shown as is.
-                                            var v = (double.Parse(trf.ToString()) / 1024);
-                                            v = double.Parse(v.ToString());
+                                            var v = (double)trf / 1024;
 
                                             var MB = v.ToString();
                                             if (MB.Contains('.'))
@@ -733,12 +732,10 @@ namespace CylaNor
                                         }
                                         else
                                         {
-                                            var v = double.Parse((trf / 1024).ToString()) / 1024;
-                                            if (Math.Truncate(double.Parse(v.ToString())) > 0)
+                                            var v = (double)(trf / 1024) / 1024;
+                                            if (Math.Truncate(v) > 0)
                                             {
-                                                v = (double.Parse(trf.ToString()) / 1024);
-                                                v = double.Parse(v.ToString()) / 1024;
-                                                v = double.Parse(v.ToString());
+                                                v = (double)trf / 1024 / 1024;
 
                                                 // A GB figure would keep three decimals, again by
                                                 // cutting the string rather than rounding.
@@ -804,17 +801,16 @@ namespace CylaNor
                                     // shows as negative KB.
                                     long trf = (PandaNet.GetIPv4Statistics().BytesSent + PandaNet.GetIPv4Statistics().BytesReceived - Module_Main.InitStealthTraffic) / 1024;
 
-                                    if (Math.Truncate(double.Parse((trf / 1024).ToString())) < 1)
+                                    if (trf / 1024 < 1)
                                     {
                                         Dispatcher.Invoke(() =>
                                         {
                                             tblk_ConnectStatus_Traffic.Text = "사용량 : " + trf.ToString() + " KB";
                                         });
                                     }
-                                    else if (Math.Truncate(double.Parse((trf / 1024).ToString())) < 1024)
+                                    else if (trf / 1024 < 1024)
                                     {
-                                        var v = (double.Parse(trf.ToString()) / 1024);
-                                        v = double.Parse(v.ToString());
+                                        var v = (double)trf / 1024;
 
                                         var MB = v.ToString();
                                         if (MB.Contains('.'))
@@ -827,12 +823,10 @@ namespace CylaNor
                                     }
                                     else
                                     {
-                                        var v = double.Parse((trf / 1024).ToString()) / 1024;
-                                        if (Math.Truncate(double.Parse(v.ToString())) > 0)
+                                        var v = (double)(trf / 1024) / 1024;
+                                        if (Math.Truncate(v) > 0)
                                         {
-                                            v = (double.Parse(trf.ToString()) / 1024);
-                                            v = double.Parse(v.ToString()) / 1024;
-                                            v = double.Parse(v.ToString());
+                                            v = (double)trf / 1024 / 1024;
 
                                             var GB = v.ToString();
                                             if (GB.Contains('.'))
@@ -886,17 +880,16 @@ namespace CylaNor
                             // whole KB the same way as the adapter counters.
                             long trf = (((ServerTrans)Module_Main.SSRController._transfer.servers[Connect_Server.s_server_domain]).totalUploadBytes + ((ServerTrans)Module_Main.SSRController._transfer.servers[Connect_Server.s_server_domain]).totalDownloadBytes) / 1024;
 
-                            if (Math.Truncate(double.Parse((trf / 1024).ToString())) < 1)
+                            if (trf / 1024 < 1)
                             {
                                 Dispatcher.Invoke(() =>
                                 {
                                     tblk_ConnectStatus_Traffic.Text = "사용량 : " + trf.ToString() + " KB";
                                 });
                             }
-                            else if (Math.Truncate(double.Parse((trf / 1024).ToString())) < 1024)
+                            else if (trf / 1024 < 1024)
                             {
-                                var v = (double.Parse(trf.ToString()) / 1024);
-                                v = double.Parse(v.ToString());
+                                var v = (double)trf / 1024;
 
                                 var MB = v.ToString();
                                 if (MB.Contains('.'))
@@ -909,12 +902,10 @@ namespace CylaNor
                             }
                             else
                             {
-                                var v = double.Parse((trf / 1024).ToString()) / 1024;
-                                if (Math.Truncate(double.Parse(v.ToString())) > 0)
+                                var v = (double)(trf / 1024) / 1024;
+                                if (Math.Truncate(v) > 0)
                                 {
-                                    v = (double.Parse(trf.ToString()) / 1024);
-                                    v = double.Parse(v.ToString()) / 1024;
-                                    v = double.Parse(v.ToString());
+                                    v = (double)trf / 1024 / 1024;
 
                                     var GB = v.ToString();
                                     if (GB.Contains('.'))
@@ -941,17 +932,16 @@ namespace CylaNor
                                     {
                                         long trf = (PandaNet.GetIPv4Statistics().BytesSent + PandaNet.GetIPv4Statistics().BytesReceived) / 1024;
 
-                                        if (Math.Truncate(double.Parse((trf / 1024).ToString())) < 1)
+                                        if (trf / 1024 < 1)
                                         {
                                             Dispatcher.Invoke(() =>
                                             {
                                                 tblk_ConnectStatus_Traffic.Text = "사용량 : " + trf.ToString() + " KB";
                                             });
                                         }
-                                        else if (Math.Truncate(double.Parse((trf / 1024).ToString())) < 1024)
+                                        else if (trf / 1024 < 1024)
                                         {
-                                            var v = (double.Parse(trf.ToString()) / 1024);
-                                            v = double.Parse(v.ToString());
+                                            var v = (double)trf / 1024;
 
                                             var MB = v.ToString();
                                             if (MB.Contains('.'))
@@ -964,12 +954,10 @@ namespace CylaNor
                                         }
                                         else
                                         {
-                                            var v = double.Parse((trf / 1024).ToString()) / 1024;
-                                            if (Math.Truncate(double.Parse(v.ToString())) > 0)
+                                            var v = (double)(trf / 1024) / 1024;
+                                            if (Math.Truncate(v) > 0)
                                             {
-                                                v = (double.Parse(trf.ToString()) / 1024);
-                                                v = double.Parse(v.ToString()) / 1024;
-                                                v = double.Parse(v.ToString());
+                                                v = (double)trf / 1024 / 1024;
 
                                                 var GB = v.ToString();
                                                 if (GB.Contains('.'))
