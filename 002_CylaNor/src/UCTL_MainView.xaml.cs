@@ -174,11 +174,8 @@ namespace CylaNor
                         {
                             var _keys = new string[] { "smartdata", "lastcondata", "recomdata" };
 
-                            if (Module_Main.DIC_Server.Keys.Count < 3)
-                            {
-                                foreach (var k in _keys)
-                                    Module_Main.DIC_Server.Add(k, new ObservableCollection<Server>());
-                            }
+                            foreach (var k in _keys)
+                                Module_Main.DIC_Server.Add(k, new ObservableCollection<Server>());
 
                             foreach (var k in _keys)
                             {
@@ -1272,7 +1269,7 @@ namespace CylaNor
         private void Chk_IKEV2_Checked(object sender, RoutedEventArgs e)
         {
             tblk_IKEV2.Foreground = tblk_subIKEV2.Foreground = new SolidColorBrush(Colors.White);
-            tblk_Stealth.Foreground = tblk_subStealth.Foreground = tblk_SSR.Foreground = tblk_subSSR.Foreground = tblk_WG.Foreground = tblk_subWG.Foreground = (Brush)new BrushConverter().ConvertFrom("#717888"); ;
+            tblk_Stealth.Foreground = tblk_subStealth.Foreground = tblk_SSR.Foreground = tblk_subSSR.Foreground = tblk_WG.Foreground = tblk_subWG.Foreground = (Brush)new BrushConverter().ConvertFrom("#717888");
 
             // Checking one protocol records it as ConnectMode and unchecks the other three, so the
             // four boxes act like radio buttons. The highlight colour moves to the chosen label.
@@ -1347,7 +1344,7 @@ namespace CylaNor
         private void Chk_WG_Checked(object sender, RoutedEventArgs e)
         {
             tblk_WG.Foreground = tblk_subWG.Foreground = new SolidColorBrush(Colors.White);
-            tblk_IKEV2.Foreground = tblk_subIKEV2.Foreground = tblk_Stealth.Foreground = tblk_subStealth.Foreground = tblk_SSR.Foreground = tblk_subSSR.Foreground = (Brush)new BrushConverter().ConvertFrom("#717888"); ;
+            tblk_IKEV2.Foreground = tblk_subIKEV2.Foreground = tblk_Stealth.Foreground = tblk_subStealth.Foreground = tblk_SSR.Foreground = tblk_subSSR.Foreground = (Brush)new BrushConverter().ConvertFrom("#717888");
 
             if (chk_WG.IsChecked == true)
             {

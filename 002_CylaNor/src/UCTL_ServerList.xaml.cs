@@ -239,12 +239,9 @@ namespace CylaNor
                     if (Module_Main.DIC_Server.Keys.Count < 3)
                     {
                         string[] serverTypes = new string[] { "smartdata", "lastcondata", "recomdata" };
-                        if (Module_Main.DIC_Server.Keys.Count < 3)
+                        foreach (string serverType in serverTypes)
                         {
-                            foreach (string serverType in serverTypes)
-                            {
-                                Module_Main.DIC_Server.Add(serverType, new System.Collections.ObjectModel.ObservableCollection<Server>());
-                            }
+                            Module_Main.DIC_Server.Add(serverType, new System.Collections.ObjectModel.ObservableCollection<Server>());
                         }
 
                         foreach (string sType in serverTypes)

@@ -219,7 +219,6 @@ namespace CylaNor
                 Dispatcher.Invoke(() =>
                 {
                     lbx_AnswerList.ItemsSource = OVC_Answer;
-                    lbx_AnswerList.ItemsSource = OVC_Answer;
                     gd_Load.Visibility = Visibility.Hidden;
                     this.bd_Line3.Visibility = this.gd_Answer.Visibility = Visibility.Visible;
                 });
@@ -375,7 +374,7 @@ namespace CylaNor
         {
             if (SelectedAnswer == null) return;
             Win_DetailBoard _win_detail = new Win_DetailBoard(SelectedAnswer,"4");
-            _win_detail.Owner = MainWindow._MainWindow; ;
+            _win_detail.Owner = MainWindow._MainWindow;
             _win_detail.ShowDialog();
         }
 
@@ -398,7 +397,7 @@ namespace CylaNor
         {
             if (SelectedReview == null) return;
             Win_DetailBoard _win_detail = new Win_DetailBoard(SelectedReview,"14");
-            _win_detail.Owner = MainWindow._MainWindow; ;
+            _win_detail.Owner = MainWindow._MainWindow;
             _win_detail.ShowDialog();
         }
 
