@@ -158,9 +158,8 @@ namespace CylaNor
                             // A name matches if it starts with the all-lower or all-upper text, or
                             // contains the text as typed. For example, "kr" matches "KR-01"
                             // through the upper-case prefix.
-                            var query = Module_Main.DIC_Server["recomdata"].Select(Emp => new { ename = Emp.s_server_name, Emp })
-                                    .Where(a => a.ename.StartsWith(txtLower) || a.ename.StartsWith(txtUpper) || a.ename.Contains(txtOrig))
-                                    .Select(a => a.Emp);
+                            var query = Module_Main.DIC_Server["recomdata"]
+                                    .Where(x => x.s_server_name.StartsWith(txtLower) || x.s_server_name.StartsWith(txtUpper) || x.s_server_name.Contains(txtOrig));
                             if (lbx_SearchList != null && query != null) lbx_SearchList.ItemsSource = query;
 
                             // The placeholder text counts as an empty search, so the grouped lists
@@ -186,9 +185,8 @@ namespace CylaNor
 
                             // Exact, case-sensitive match of s_country_code against the code from
                             // DIC_Country.
-                            var query = Module_Main.DIC_Server["recomdata"].Select(Emp => new { ename = Emp.s_country_code, Emp })
-                                   .Where(a => a.ename.Equals(DIC_Country[cbb_Country.SelectedItem.ToString()]))
-                                   .Select(a => a.Emp);
+                            var query = Module_Main.DIC_Server["recomdata"]
+                                   .Where(x => x.s_country_code.Equals(DIC_Country[cbb_Country.SelectedItem.ToString()]));
 
                             if (lbx_SearchList != null && query != null) lbx_SearchList.ItemsSource = query;
                         }));
@@ -359,9 +357,8 @@ namespace CylaNor
                 string txtLower = txtOrig.ToLower();
                 // Unlike the prefix test in Bind_ServerList, this matches the text anywhere in the
                 // name, ignoring case. For example, "jp" matches "Tokyo-JP2".
-                var query = Module_Main.DIC_Server["recomdata"].Select(Emp => new { ename = Emp.s_server_name, Emp })
-                        .Where(a => a.ename.ToLower().Contains(txtLower) || a.ename.ToUpper().Contains(txtUpper) || a.ename.Contains(txtOrig))
-                        .Select(a => a.Emp);
+                var query = Module_Main.DIC_Server["recomdata"]
+                        .Where(x => x.s_server_name.ToLower().Contains(txtLower) || x.s_server_name.ToUpper().Contains(txtUpper) || x.s_server_name.Contains(txtOrig));
 
                 if (lbx_SearchList != null && query != null) lbx_SearchList.ItemsSource = query;
 
@@ -431,9 +428,8 @@ namespace CylaNor
                 if (scv_ServerList != null) scv_ServerList.Visibility = Visibility.Hidden;
                 if (scv_SearchServer != null) scv_SearchServer.Visibility = Visibility.Visible;
 
-                var query = Module_Main.DIC_Server["recomdata"].Select(Emp => new { ename = Emp.s_country_code, Emp })
-                       .Where(a => a.ename.Equals(DIC_Country[cbb_Country.SelectedItem.ToString()]))
-                       .Select(Emp => Emp.Emp);
+                var query = Module_Main.DIC_Server["recomdata"]
+                       .Where(x => x.s_country_code.Equals(DIC_Country[cbb_Country.SelectedItem.ToString()]));
                 if (lbx_SearchList != null && query != null) lbx_SearchList.ItemsSource = query;
             }
         }
