@@ -25,7 +25,7 @@ namespace CylaNor
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
             // Window가 최소화 됐다가 복원 했을때 화면 깨짐 방지
-            System.Windows.PresentationSource source = System.Windows.PresentationSource.FromVisual((System.Windows.Media.Visual)sender) as System.Windows.PresentationSource;
+            System.Windows.PresentationSource source = System.Windows.PresentationSource.FromVisual((System.Windows.Media.Visual)sender);
             source.ContentRendered += PresentationSource_ContentRendered; //최대화 복원시 화면깨짐
         }
 

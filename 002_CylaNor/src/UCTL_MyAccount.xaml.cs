@@ -117,8 +117,8 @@ namespace CylaNor
             {
                 // A day only partly left counts as a whole day: 2.3 days ahead shows "D - 3".
                 // Anything already past shows "D - 0", for example -1.5 ceils to -1.
-                double UpDate = Math.Ceiling((DateTime.Parse(JOBJ["m_expire_datetime"].ToString()) - DateTime.Now).TotalDays);
-                if (UpDate < 0)
+                double RemainDay = Math.Ceiling((DateTime.Parse(JOBJ["m_expire_datetime"].ToString()) - DateTime.Now).TotalDays);
+                if (RemainDay < 0)
                     this.Dispatcher.Invoke(delegate
                     {
                         tblk_ExpireDay.Text = "D - 0";

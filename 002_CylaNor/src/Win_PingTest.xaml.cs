@@ -133,13 +133,12 @@ namespace CylaNor
                                     info.RedirectStandardError = true;
                                     process.EnableRaisingEvents = false;
                                     process.StartInfo = info;
-                                    string udpCmd = "ping ";
                                     process.StartInfo.Verb = "runas";
 
                                     process.Start(); //프로세스 실행
                                     process.StandardInput.Write("chcp 437" + System.Environment.NewLine);
                                     if (Uri.CheckHostName(IP) != UriHostNameType.Unknown)
-                                        process.StandardInput.Write(udpCmd + IP + System.Environment.NewLine);
+                                        process.StandardInput.Write("ping " + IP + System.Environment.NewLine);
                                     lock (Processes) Processes.Add(process);
                                     process.StandardInput.Close();//Process에 입력 완료
                                     lock (Processes) Processes.Remove(process);
@@ -147,13 +146,7 @@ namespace CylaNor
                                     process.Close();
                                     Debug.WriteLine(outStr);
 
-                                    var find = LIST_SERVER.Where(x => x.s_server_ip == IP).ToArray();
-
-                                    Model.Server _server = null;
-                                    if (find.Count() > 0)
-                                    {
-                                        _server = find.First();
-                                    }
+                                    Model.Server _server = LIST_SERVER.FirstOrDefault(x => x.s_server_ip == IP);
                                     if (_server == null) return;
 
                                     this.Dispatcher.Invoke(new Action
@@ -167,7 +160,7 @@ namespace CylaNor
                                     double SpeedIndex = 100 - ((double.Parse(_server.con_cnt) / double.Parse(_server.s_connect_limit)) * 100);
                                     string _SpeedIndex = SpeedIndex.ToString();
                                     if (_SpeedIndex.Contains('.')) _SpeedIndex = _SpeedIndex.Split('.')[0];
-                                    _server.SpeedIndex = _SpeedIndex.ToString();
+                                    _server.SpeedIndex = _SpeedIndex;
                                     if (outStr.Contains("Average = "))
                                     {
                                         var _average = outStr.strSplit("Average = ")[1].strSplit("ms")[0].Trim();
@@ -188,10 +181,10 @@ namespace CylaNor
                                     {
                                         List<Model.Server> SortedList = ovc_server.OrderByDescending(o => o.PingSpeed).ToList<Model.Server>();
                                         SortedList.Reverse();
-                                        foreach (Model.Server inv in SortedList)
+                                        foreach (Model.Server server in SortedList)
                                         {
-                                            int oldIndex = ovc_server.IndexOf(inv);
-                                            int newIndex = SortedList.IndexOf(inv);
+                                            int oldIndex = ovc_server.IndexOf(server);
+                                            int newIndex = SortedList.IndexOf(server);
                                             this.Dispatcher.Invoke(new Action
                                             (
                                                 () =>
