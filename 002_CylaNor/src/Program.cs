@@ -9,6 +9,7 @@ using System.Security.Permissions;
 using System.Windows;
 using System.Windows.Forms;
 using Tools;
+using static Tools.Win32Tools;
 using Application = System.Windows.Application;
 
 namespace CylaNor
@@ -63,7 +64,7 @@ namespace CylaNor
                         // Message 999 with 181818 in both parameters is a custom signal, so the
                         // receiving window's handler must match these values.
                         Win32Tools.SendMessage(handle, 999U, (IntPtr)181818, (IntPtr)181818);
-                        Win32Tools.ShowWindow(handle, 1);
+                        Win32Tools.ShowWindow(handle, (int)ShowWindowCommands.Normal);
                         Win32Tools.SetForegroundWindow(handle);
                         Win32Tools.ShowWindow(handle, 5);
                         Win32Tools.SetForegroundWindow(handle);
@@ -77,10 +78,10 @@ namespace CylaNor
                     else
                     {
                         Win32Tools.SetForegroundWindow(handle);
-                        Win32Tools.ShowWindow(handle, 0);
-                        Win32Tools.ShowWindow(handle, 1);
+                        Win32Tools.ShowWindow(handle, (int)ShowWindowCommands.Hide);
+                        Win32Tools.ShowWindow(handle, (int)ShowWindowCommands.Normal);
                         Win32Tools.ShowWindow(handle, 5);
-                        Win32Tools.ShowWindow(handle, 9);
+                        Win32Tools.ShowWindow(handle, (int)ShowWindowCommands.Restore);
                         Win32Tools.SetForegroundWindow(handle);
                     }
                 }
